@@ -8,9 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Security;
 using Microsoft.SharePoint.Utilities;
-using Microsoft.SharePoint.WebControls;
 
 
 namespace SandboxTabWP.TabviewWP
