@@ -49,9 +49,10 @@ namespace SandboxTabWP.TabviewWP
             EnsureChildControls();
             TabviewWP wp = (TabviewWP)WebPartToEdit;
             _webparttitles.Text = wp.WebPartTitles;
-            // Setting SelectedValue to a name that is not among the theme folders throws, for
-            // example the "Redmond" default when no such folder exists.
-            _themelist.SelectedValue = wp.SelectedTheme;
+            // A theme that is not among the theme folders, for example the "Redmond" default when
+            // no such folder exists, is not selected, as setting SelectedValue to it would throw.
+            if (_themelist.Items.FindByValue(wp.SelectedTheme) != null)
+                _themelist.SelectedValue = wp.SelectedTheme;
         }
 
         protected override void CreateChildControls()
