@@ -96,8 +96,7 @@ namespace SandboxTabWP.TabviewWP
                 {
                     // Each folder name serves as both the text and the value, and it is the name
                     // that goes into the stylesheet path.
-                    ListItem item = new ListItem(folder.Name, folder.Name);
-                    _themelist.Items.Add(item);
+                    _themelist.Items.Add(new ListItem(folder.Name, folder.Name));
                 }
          
             }

@@ -84,9 +84,7 @@ namespace SandboxTabWP.TabviewWP
             editorPart1.ID = this.ID + "_editorPart1";
             editorParts.Add(editorPart1);
            
-            EditorPartCollection editorPartCollection = new EditorPartCollection(editorParts);
-
-            return editorPartCollection;
+            return new EditorPartCollection(editorParts);
         }
 
 
